@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CSharpPlayerDemo.Tests
@@ -18,7 +19,7 @@ namespace CSharpPlayerDemo.Tests
             StringWriter output = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(output);
-            Program.Main(files);
+            Assert.True(Task.Run(() => Program.Main(files)).Wait(10000));
             Program.Main(new string[0]);
             Console.SetOut(console);
             string text = output.ToString();

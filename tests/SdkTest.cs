@@ -19,6 +19,7 @@ namespace CSharpPlayerDemo.Tests
 
         public void Dispose()
         {
+            m_sdk.m_RegisterNotifyPlayToEnd(null);
             m_sdk.m_DeleteSystem();
             Directory.Delete(m_dir, true);
         }
