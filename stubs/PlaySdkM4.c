@@ -39,7 +39,7 @@ static EndFun g_end;
 #define LOCK pthread_mutex_lock(&g_mu)
 #define RET(_r) do { int r_ = (_r); pthread_mutex_unlock(&g_mu); return r_; } while (0)
 /* locks and finds player _id, or returns -1 */
-#define PLAYER(_id) Player *p; LOCK; if (_id < 0 || _id >= MAXP || !g_up || !(p = &g_p[_id])->kind) RET(-1)
+#define PLAYER(_id) Player *p; LOCK; if (_id < 0 || _id >= MAXP || !(p = &g_p[_id])->kind) RET(-1)
 
 static int Last(Player *_p) { return _p->frames > 0 ? _p->frames - 1 : 0; }
 static int Clamp(Player *_p, int _f) { return _f < 0 ? 0 : _f > Last(_p) ? Last(_p) : _f; }
@@ -312,7 +312,7 @@ int TC_Combine(const char *_save, const char *_src1, int _b1, int _e1, const cha
     RET(r ? 0 : -1);
 }
 int TC_SegmentToFile(const char *_save, const char *_src, int _b, int _e) { return TC_Combine(_save, _src, _b, _e, NULL, 0, 0); }
-int TC_RemoveAudio(const char *_save, const char *_src, int _b, int _e) { return TC_Combine(_save, _src, _b, _e, NULL, 0, 0); }
+int TC_RemoveAudio(const char *_save, const char *_src, int _b, int _e) { return TC_SegmentToFile(_save, _src, _b, _e); }
 int TC_GetVEState(int *_state, int *_progress) { LOCK; *_state = g_veState; *_progress = g_veState * 100; RET(0); }
 int TC_VECleanup(void) { LOCK; g_veState = 0; RET(0); }
 int TC_VEAbort(void) { return 0; }
