@@ -41,6 +41,8 @@ static EndFun g_end;
 /* locks and finds player _id, or returns -1 */
 #define PLAYER(_id) Player *p; LOCK; if (_id < 0 || _id >= MAXP || !(p = &g_p[_id])->kind) RET(-1)
 
+/* frames in _bytes of input: a last, partial frame counts */
+static int Frames(long _bytes) { return (int)((_bytes + FRM - 1) / FRM); }
 static int Last(Player *_p) { return _p->frames > 0 ? _p->frames - 1 : 0; }
 static int Clamp(Player *_p, int _f) { return _f < 0 ? 0 : _f > Last(_p) ? Last(_p) : _f; }
 static int ValidRect(const RECT *_r) { return _r->right > _r->left && _r->bottom > _r->top; }
@@ -129,7 +131,7 @@ int TC_CreatePlayerFromFile(void *_hWnd, const char *_name, int _downloadBufSz, 
 {
     long n = FileSize(_name), size = _fileTrueSz > 0 ? _fileTrueSz : n;
     LOCK;
-    RET(n > 0 ? NewPlayer(FILEP, (int)((size + FRM - 1) / FRM), 0) : -1);
+    RET(n > 0 ? NewPlayer(FILEP, Frames(size), 0) : -1);
 }
 
 int TC_DeletePlayer(int _id) { PLAYER(_id); FreePlayer(p); RET(0); }
@@ -242,7 +244,7 @@ int TC_PutStreamToPlayer(int _id, unsigned char *_data, int _size)
     PLAYER(_id);
     if (p->kind == FILEP || p->over || _size < 0 || (p->bufsz > 0 && p->bytes - Played(p) + _size > p->bufsz)) RET(-1);
     p->bytes += _size;
-    p->frames = (int)((p->bytes + FRM - 1) / FRM);
+    p->frames = Frames(p->bytes);
     RET(0);
 }
 int TC_CleanStreamBuffer(int _id)
@@ -250,7 +252,7 @@ int TC_CleanStreamBuffer(int _id)
     PLAYER(_id);
     if (p->kind == FILEP) RET(-1);
     p->bytes = Played(p);
-    p->frames = (int)((p->bytes + FRM - 1) / FRM);
+    p->frames = Frames(p->bytes);
     RET(0);
 }
 int TC_SetCleanVoDBuffer(int _id) { return TC_CleanStreamBuffer(_id); }
@@ -293,8 +295,8 @@ static int CopyFrames(FILE *_out, const char *_src, int _b, int _e)
     char *buf;
     FILE *f;
     int ok;
-    if (size <= 0 || _b < 0 || _b > _e || _e >= (size + FRM - 1) / FRM || !(f = fopen(_src, "rb"))) return -1;
-    len = (_e + 1L) * FRM < size ? (_e + 1L) * FRM - _b * (long)FRM : size - _b * (long)FRM;
+    if (size <= 0 || _b < 0 || _b > _e || _e >= Frames(size) || !(f = fopen(_src, "rb"))) return -1;
+    len = ((_e + 1L) * FRM < size ? (_e + 1L) * FRM : size) - _b * (long)FRM;
     buf = malloc(len);
     ok = buf && fseek(f, _b * (long)FRM, SEEK_SET) == 0 && fread(buf, len, 1, f) == 1 && fwrite(buf, len, 1, _out) == 1;
     free(buf);
