@@ -205,18 +205,20 @@ int TC_DrawRect(int _id, RECT *_rects, int _count)
 int TC_CaptureBmpPic(int _id, const char *_file)
 {
     unsigned char head[54] = { 'B', 'M' };
-    unsigned int v[] = { 54 + W * H * 3, 0, 54, 40, W, H }, i;
+    unsigned int v[] = { 54 + W * H * 3, 0, 54, 40, W, H };
     char *pixels;
     FILE *f;
+    int ok;
     PLAYER(_id);
+    pthread_mutex_unlock(&g_mu);
     memcpy(head + 2, v, sizeof(v));
     head[26] = 1; head[28] = 24;
     pixels = calloc(W * H, 3);
     f = fopen(_file, "wb");
-    i = f && pixels && fwrite(head, 54, 1, f) == 1 && fwrite(pixels, W * H * 3, 1, f) == 1;
-    if (f && fclose(f) != 0) i = 0;
+    ok = f && pixels && fwrite(head, 54, 1, f) == 1 && fwrite(pixels, W * H * 3, 1, f) == 1;
+    if (f && fclose(f) != 0) ok = 0;
     free(pixels);
-    RET(i ? 0 : -1);
+    return ok ? 0 : -1;
 }
 int TC_CapturePic(int _id, unsigned char *_yuv)
 {
