@@ -80,9 +80,8 @@ namespace CSharpPlayerDemo.Tests
         [Fact]
         public void VoDEndsOnlyWhenOver()
         {
-            int ended = -1;
-            delegatePlayEndFun playEndFun = _iID => ended = _iID;
-            m_sdk.m_RegisterNotifyPlayToEnd(playEndFun);
+            m_sdk.m_RegisterNotifyPlayToEnd(m_playEndFun);
+            m_ended.Clear();
             byte[] head = new byte[40], data = new byte[2 * 1024];
             int id = m_sdk.m_CreatePlayerFromVoD(IntPtr.Zero, head, head.Length);
             m_sdk.m_PutStreamToPlayer(id, data, data.Length);
@@ -91,12 +90,11 @@ namespace CSharpPlayerDemo.Tests
             m_sdk.m_PutStreamToPlayer(id, data, data.Length);
             Assert.Equal(0, m_sdk.m_SetVoDPlayerOver(id));
             Assert.Equal(-1, m_sdk.m_PutStreamToPlayer(id, data, data.Length));
-            WaitFor(() => ended == id);
+            WaitFor(() => m_ended.Contains(id));
             Assert.Equal(3, m_sdk.m_GetPlayingFrameNum(id));
             m_sdk.m_Seek(id, 0);
             Assert.Equal(0, m_sdk.m_SetCleanVoDBuffer(id));
             Assert.Equal(1, m_sdk.m_GetFrameCount(id));
-            GC.KeepAlive(playEndFun);
         }
 
         [Fact]

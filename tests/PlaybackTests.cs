@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,9 +8,6 @@ namespace CSharpPlayerDemo.Tests
 {
     public class PlaybackTests : SdkTest
     {
-        private static List<int> m_ended = new List<int>();
-        private static delegatePlayEndFun m_playEndFun = _iID => { lock (m_ended) m_ended.Add(_iID); };
-
         [Fact]
         public void StartPlaysFilesToEndAndReportsMissing()
         {

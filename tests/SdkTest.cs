@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Xunit;
@@ -11,6 +12,9 @@ namespace CSharpPlayerDemo.Tests
     {
         protected CLS_PlaySDK m_sdk = new CLS_PlaySDK();
         protected string m_dir = Directory.CreateTempSubdirectory().FullName;
+        //播放结束回调记下的播放器
+        protected static List<int> m_ended = new List<int>();
+        protected static delegatePlayEndFun m_playEndFun = _iID => { lock (m_ended) m_ended.Add(_iID); };
 
         protected SdkTest()
         {
