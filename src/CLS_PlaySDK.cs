@@ -44,7 +44,7 @@ namespace CSharpPlayerDemo
         [DllImport("PlaySdkM4.dll")]private static extern int TC_CreatePlayerFromStreamEx(IntPtr _hWnd, byte[] _pucVideoHeadBuf, int _iHeadSize, int _iStreamBufferSize);
         [DllImport("PlaySdkM4.dll")]private static extern int TC_CreatePlayerFromStream(IntPtr _hWnd, byte[] _pucVideoHeadBuf, int _iHeadSize);
         [DllImport("PlaySdkM4.dll")]private static extern int TC_CleanStreamBuffer(int _iID);
-        [DllImport("PlaySdkM4.dll")]private static extern int TC_SetEZoom(int _iID, int _iZoomID, RECT _pRectInVideo);
+        [DllImport("PlaySdkM4.dll")]private static extern int TC_SetEZoom(int _iID, int _iZoomID, ref RECT _pRectInVideo);
         [DllImport("PlaySdkM4.dll")]private static extern int TC_ResetEZoom(int _iID, int _iZoomID);
         [DllImport("PlaySdkM4.dll")]private static extern int TC_AddEZoom(int _iID, IntPtr _hWnd, ref RECT _rcZoom, int _iCount);
         [DllImport("PlaySdkM4.dll")]private static extern int TC_RemoveEZoom(int _iID, int _iZoomID);
@@ -231,7 +231,7 @@ namespace CSharpPlayerDemo
         }
         public int m_SetEZoom(int _iID, int _iZoomID, RECT _pRectInVideo)
         {
-            return TC_SetEZoom(_iID, _iZoomID, _pRectInVideo);
+            return TC_SetEZoom(_iID, _iZoomID, ref _pRectInVideo);
         }
         public int m_ResetEZoom(int _iID, int _iZoomID)
         {

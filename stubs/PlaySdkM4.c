@@ -277,11 +277,11 @@ int TC_AddEZoom(int _id, void *_hWnd, RECT *_rects, int _count)
     RET(z);
 }
 #define ZOOM(_id, _z) PLAYER(_id); if (_z < 0 || _z >= MAXZ || !p->zused[_z]) RET(-1)
-int TC_SetEZoom(int _id, int _z, RECT _rect)
+int TC_SetEZoom(int _id, int _z, RECT *_rect)
 {
     ZOOM(_id, _z);
-    if (!ValidRect(&_rect) || _rect.left < 0 || _rect.top < 0 || _rect.right > W || _rect.bottom > H) RET(-1);
-    p->zoom[_z] = _rect;
+    if (!ValidRect(_rect) || _rect->left < 0 || _rect->top < 0 || _rect->right > W || _rect->bottom > H) RET(-1);
+    p->zoom[_z] = *_rect;
     RET(0);
 }
 int TC_ResetEZoom(int _id, int _z) { ZOOM(_id, _z); p->zoom[_z] = (RECT){ 0, 0, W, H }; RET(0); }
