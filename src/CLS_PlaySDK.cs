@@ -86,9 +86,9 @@ namespace CSharpPlayerDemo
 
         public int m_CreatePlayerFromFile(IntPtr _hWnd, string _pcFileName, int _iDownloadBufSz)
         {
-            int _piNowSz1 = 0;
-            int _piCompleteFlag1 = 0;
-            return TC_CreatePlayerFromFile(_hWnd, _pcFileName, _iDownloadBufSz, 0, ref  _piNowSz1, 0, ref  _piCompleteFlag1);
+            int iNowSz = 0;
+            int iCompleteFlag = 0;
+            return TC_CreatePlayerFromFile(_hWnd, _pcFileName, _iDownloadBufSz, 0, ref  iNowSz, 0, ref  iCompleteFlag);
         }
 
         public int m_DeletePlayer(int _iID)
