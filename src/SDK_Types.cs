@@ -14,9 +14,9 @@ namespace CSharpPlayerDemo
     [StructLayout(LayoutKind.Sequential)]
     public struct SDK_VERSION
     {
-        public ushort m_ulMajorVersion;
-        public ushort m_ulMinorVersion;
-        public ushort m_ulBuider;
+        public ushort m_usMajorVersion;
+        public ushort m_usMinorVersion;
+        public ushort m_usBuilder;
         public string m_cVerInfo;
     }
     //播放结束回调

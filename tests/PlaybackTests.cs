@@ -158,7 +158,7 @@ namespace CSharpPlayerDemo.Tests
         {
             SDK_VERSION version = new SDK_VERSION();
             Assert.Equal(0, m_sdk.m_GetVersion(ref version));
-            Assert.Equal(1, version.m_ulMajorVersion);
+            Assert.Equal(1, version.m_usMajorVersion);
             Assert.Contains("stand-in", version.m_cVerInfo);
         }
     }
